@@ -91,6 +91,7 @@ public class VisualiserTests
         Assert.NotEqual(ahead, p.forward.ToString());
         Play(60, Tone("silence", 4, 0));
         Assert.Equal(ahead, Find<Rigidbody>("Particle 12").velocity.ToString());
+        Assert.Equal(1.18f, Find<Transform>("Particle 12").position.z, 2);
     }
 
     [Fact]
