@@ -74,6 +74,7 @@ public class VisualiserTests
         Assert.Equal(new[] { -0.3704f, -1, -2, 0 }, probes.Select(p => MathF.Round(p.velocity.x / Engine.step, 4)));
         Frames(3);
         var a = Find<attract>("Attractor");
+        Assert.Equal(a.Samples.Take(8).Average(), a.AverageBass, 5);
         Assert.Equal(30, a.forceConstantTemp);
         Assert.Equal(a.max / 2.3f, a.BassAmp);
         a.maxReset();
@@ -99,7 +100,7 @@ public class VisualiserTests
     {
         Play(1, Tone("a", 4), Tone("b", 8), Tone("c", 16));
         var source = Find<AudioSource>("Sampler");
-        var played = new[] { 1, 1, 1, -1 }.Select(step => { Find<musicChanger>("Sampler").NextMusic(step); return source.clip.name; });
+        var played = new[] { 1, 1, 1, -1 }.Select(step => { source.Stop(); Find<musicChanger>("Sampler").NextMusic(step); return source.clip.name; });
         Assert.Equal("abcac", source.clip.name + string.Concat(played));
         Assert.True(source.isPlaying);
     }

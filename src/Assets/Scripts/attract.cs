@@ -54,7 +54,7 @@ public class attract : MonoBehaviour
         {
             AverageBass = Samples[j] + AverageBass;
         }
-        AverageBass = AverageBass / (EndNode - StartNode) ;
+        AverageBass = AverageBass / (EndNode - StartNode + 1) ;
 
         if (max < AverageBass)
         {

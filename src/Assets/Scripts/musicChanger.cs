@@ -30,12 +30,9 @@ public class musicChanger : MonoBehaviour
 
         if (currenClip < numberOfClips && currenClip >= 0)
         {
-            if (speaker.isPlaying)
-            {
-                speaker.Stop();
-                speaker.clip = clips[currenClip];
-                speaker.Play();
-            }
+            speaker.Stop();
+            speaker.clip = clips[currenClip];
+            speaker.Play();
         }
         else if (currenClip > clips.Length - 1)
         {
