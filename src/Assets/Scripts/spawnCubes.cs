@@ -9,7 +9,7 @@ public class spawnCubes : MonoBehaviour
 
     public GameObject cubeObj;
     public float[] a;
-    GameObject[] temp = new GameObject[512];
+    GameObject[] cubes = new GameObject[512];
     public int AmplitudeMultiplier = 10;
 
     public float radius = 50;
@@ -20,10 +20,10 @@ public class spawnCubes : MonoBehaviour
 
         for (int i = 0; i < 512; i++)
         {
-            temp[i] = Instantiate(cubeObj, transform.position, Quaternion.identity);
-            temp[i].transform.eulerAngles = new Vector3(0, -0.703125f * (i), 0);
-            temp[i].name = i.ToString() + " Sample";
-            temp[i].transform.Translate (Vector3.forward * radius);
+            cubes[i] = Instantiate(cubeObj, transform.position, Quaternion.identity);
+            cubes[i].transform.eulerAngles = new Vector3(0, -0.703125f * (i), 0);
+            cubes[i].name = i.ToString() + " Sample";
+            cubes[i].transform.Translate (Vector3.forward * radius);
             Debug.Log(i);
         }
     }
@@ -35,7 +35,7 @@ public class spawnCubes : MonoBehaviour
         {
             for (int i = 0; i < 512; i++)
             {
-                temp[i].transform.localScale = new Vector3(10, a[i] * AmplitudeMultiplier, 10);
+                cubes[i].transform.localScale = new Vector3(10, a[i] * AmplitudeMultiplier, 10);
             }
         }
     }
