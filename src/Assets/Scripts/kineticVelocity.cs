@@ -21,7 +21,7 @@ public class kineticVelocity : MonoBehaviour
 
     void Start()
     {
-        StartCoroutine(RandomVelocuity());
+        StartCoroutine(RandomVelocity());
         rb = GetComponent<Rigidbody>();
         Samples = GameObject.FindGameObjectWithTag("S").GetComponent<sampleScript>()._samples;
     }
@@ -34,7 +34,7 @@ public class kineticVelocity : MonoBehaviour
     }
 
 
-    public IEnumerator RandomVelocuity()
+    public IEnumerator RandomVelocity()
     {
         while (true)
         {
