@@ -24,9 +24,9 @@ public class musicChanger : MonoBehaviour
 
     }
 
-    public void NextMusic(int a)
+    public void NextMusic(int step)
     {
-        currenClip = currenClip + a;
+        currenClip = currenClip + step;
 
         if (currenClip < numberOfClips && currenClip >= 0)
         {
