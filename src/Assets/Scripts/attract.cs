@@ -71,7 +71,7 @@ public class attract : MonoBehaviour
             forceConstantTemp = forceConstantTemp * bassForcemutiply;
         }
 
-        Collider[] colliders = Physics.OverlapSphere(transform.position, pullRadius + (float)1e9);
+        Collider[] colliders = Physics.OverlapSphere(transform.position, pullRadius + 1e9f);
 
         foreach (Collider hit in colliders)
         {
